@@ -5,20 +5,20 @@ namespace ICardServerCode.DataCard {
         public DataHeader() {
             this.pattern = "2A\\w{24}2A";
             this.roptions = System.Text.RegularExpressions.RegexOptions.Compiled;
-            this.factory = new DataHeaderFactory4();
+            this.factory = new DataHeaderFactory();
             this.capsize = 1;
             InitializeReferences();
         }
     }
 
-    internal class DataHeaderFactory4 : RegexRunnerFactory {
+    internal class DataHeaderFactory : RegexRunnerFactory {
 
         protected override RegexRunner CreateInstance() {
-            return new DataHeaderRunner4();
+            return new DataHeaderRunner();
         }
     }
 
-    internal class DataHeaderRunner4 : RegexRunner {
+    internal class DataHeaderRunner : RegexRunner {
         protected override void Go() {
             string runtext = this.runtext;
             int runtextend = this.runtextend;
