@@ -1,10 +1,10 @@
 using System.Text.RegularExpressions;
 
 namespace ICardServerCode.DataCard {
-    public class DataHeader : System.Text.RegularExpressions.Regex {
+    public class DataHeader : Regex {
         public DataHeader() {
             this.pattern = "2A\\w{24}2A";
-            this.roptions = System.Text.RegularExpressions.RegexOptions.Compiled;
+            this.roptions = RegexOptions.Compiled;
             this.factory = new DataHeaderFactory();
             this.capsize = 1;
             InitializeReferences();
